@@ -602,29 +602,30 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
             switch (name)
             {
                 case "Channel 1":
-                   // Channel n uses bit n-1, with the values 1, 2, 4 through 128.
-                   output &= (byte) (output & 1);
+                   // Channel n sets or clears bit n-1, with the values 1, 2, 4 through 128, and
+                   // keeps the other bits.
+                   output = (byte)(input ? output | 1 : output & ~1);
                     break;
                 case "Channel 2":
-                    output &= (byte)(output & 2);
+                    output = (byte)(input ? output | 2 : output & ~2);
                     break;
                 case "Channel 3":
-                    output &= (byte)(output & 4);
+                    output = (byte)(input ? output | 4 : output & ~4);
                     break;
                 case "Channel 4":
-                    output &= (byte)(output & 8);
+                    output = (byte)(input ? output | 8 : output & ~8);
                     break;
                 case "Channel 5":
-                    output &= (byte)(output & 16);
+                    output = (byte)(input ? output | 16 : output & ~16);
                     break;
                 case "Channel 6":
-                    output &= (byte)(output & 32);
+                    output = (byte)(input ? output | 32 : output & ~32);
                     break;
                 case "Channel 7":
-                    output &= (byte)(output & 64);
+                    output = (byte)(input ? output | 64 : output & ~64);
                     break;
                 case "Channel 8":
-                    output &= (byte)(output & 128);
+                    output = (byte)(input ? output | 128 : output & ~128);
                     break;
             }
 
@@ -679,9 +680,9 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <param name="output">byte array that will be send to the hardware. This should be used to fill a board register. Unit of the volts is [0.01 V] </param>
         public static void PackBoardVoltage(double input, ref byte[] output, IConsistentValue actualValue)
 		{         
-            // Scales volts to hundredths, so 3.3 becomes 330.0. GetBytes of a double yields 8
-            // bytes, while TidyBoardVoltage reads only the first 2 as an Int16.
-            output = BitConverter.GetBytes(input * 100);
+            // Scales volts to the nearest hundredth, so 3.3 becomes 330, written as the signed
+            // 16-bit count that TidyBoardVoltage reads.
+            output = BitConverter.GetBytes((short)Math.Round(input * 100));
 		}
 		
 		/// <summary>
@@ -703,9 +704,9 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <param name="output">byte array that will be send to the hardware. This should be used to fill a board register. Unit of the temperature is [0.01 °C] </param>
         public static void PackBoardTemperature(double input, ref byte[] output, IConsistentValue actualValue)
 		{         
-            // Scales to hundredths of a degree. GetBytes of a double yields 8 bytes, while the
-            // tidy side reads 2 bytes as an Int16.
-            output = BitConverter.GetBytes(input * 100);
+            // Scales to the nearest hundredth of a degree, written as the signed 16-bit count
+            // that the tidy side reads.
+            output = BitConverter.GetBytes((short)Math.Round(input * 100));
 		}
 		
 		/// <summary>

@@ -483,7 +483,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 relSlotPinNo = p.SignalPosition.SlotPinNumber + 8 * p.SignalPosition.Slot;
                 PluginDataManager.UpdateTextValue(p, "Name", this.defaultText.LookupModuleSignal(true, PluginStringLabel.Name, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
                 PluginDataManager.UpdateTextValue(p, "Description", this.defaultText.LookupModuleSignal(true, PluginStringLabel.Desc, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
-                PluginDataManager.UpdateTextValue(p, "HwtType", this.defaultText.LookupModuleSignal(true, PluginStringLabel.Type, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
+                PluginDataManager.UpdateTextValue(p, "HwtType", this.defaultText.LookupModuleSignal(true, PluginStringLabel.HWT, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
             }
 
             foreach (IConnectorPort p in moduleBlock.ConnectorPorts)
@@ -504,7 +504,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                     // channel-level texts, as opposed to the module-level texts.
                     PluginDataManager.UpdateTextValue(p, "Name", this.defaultText.LookupModuleSignal(false, PluginStringLabel.Name, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
                     PluginDataManager.UpdateTextValue(p, "Description", this.defaultText.LookupModuleSignal(false, PluginStringLabel.Desc, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
-                    PluginDataManager.UpdateTextValue(p, "HwtType", this.defaultText.LookupModuleSignal(false, PluginStringLabel.Type, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
+                    PluginDataManager.UpdateTextValue(p, "HwtType", this.defaultText.LookupModuleSignal(false, PluginStringLabel.HWT, relSlotPinNo, p.Direction, p.SignalPosition.PortType, isSingleUnit));
                 }
                 foreach (IConnectorPort p in ch.ConnectorPorts)
                 {
@@ -710,7 +710,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
 
                     foreach(IModulePort port in ch.ModulePorts)
                     {
-                        SetDataModelVersion(pluginMigrateTable.ModulePortConfigOfModule, port.Properties, "Configuration");
+                        SetDataModelVersion(pluginMigrateTable.ModulePortConfigOfChannel, port.Properties, "Configuration");
                     }
                 }
             }
@@ -768,7 +768,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 }
                 if(length > 1)
                 {
-                    EnsureSubNode(node, string.Join(@"\", pathComps, 1, length - 1));
+                    node = EnsureSubNode(node, string.Join(@"\", pathComps, 1, length - 1));
                 }
             }
 
@@ -798,7 +798,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 }
                 if (length > 1)
                 {
-                    EnsureSubNode(node, string.Join(@"\", pathComps, 1, length - 1));
+                    node = EnsureVersionSubNode(node, string.Join(@"\", pathComps, 1, length - 1), migrateId, version);
                 }
             }
             // With a single segment, the node always ends up carrying the given migrate id and

@@ -19,5 +19,10 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// Indicates that the port is a analog (virtual) input from the external world. So ADCs and analog multiplexers can be connected.
         /// </summary>
         Analog,
+
+        /// <summary>
+        /// Indicates that the text does not depend on a signal direction, as for channels and front pins.
+        /// </summary>
+        Idle,
     }
 }

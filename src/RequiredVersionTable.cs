@@ -17,8 +17,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <returns>Version description in the format <c>type1=version1|type2=version2|...|versionMin</c></returns>
         public static string GetVersionInfo(string dsIdentifier)
         {
-            // TryGetValue sets result to null on failure, so an unknown family returns null, not
-            // "".
+            // TryGetValue sets result to null on failure, so an unknown family returns "" below.
             string result = "";
             // Readers take the same lock as AddVersionInfo, so they never see a half-built entry.
             lock (lockTable)
@@ -28,7 +27,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                     return result;
                 }
             }
-            return result;
+            return "";
         }
 
         /// <summary>
