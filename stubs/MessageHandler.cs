@@ -10,16 +10,6 @@ namespace torneTec.Common.MessageHandler
     public enum Severity
     {
         /// <summary>
-        /// Information.
-        /// </summary>
-        Information,
-
-        /// <summary>
-        /// A warning.
-        /// </summary>
-        Warning,
-
-        /// <summary>
         /// An error.
         /// </summary>
         Error,

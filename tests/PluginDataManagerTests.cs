@@ -116,10 +116,10 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin.Tests
             Assert.Equal(new[] { "Channel 1", "Channel 2", "Channel 3" }, Names(setup));
             Assert.Empty(Get<IConsistentNode>(setup, "Channel 1"));
 
-            properties.Add(Node("Configuration", new ConsistentValue("Kept", "", 1)));
+            properties.Add(Node(@"Versioned\Configuration", new ConsistentValue("Kept", "", 1)));
             IConsistentVersionNode version = (IConsistentVersionNode)this.manager.EnsureVersionSetupStructure(
-                properties, "Configuration", "Configuration", 1, new NodeMigrateInfo(3, "Migrate3"));
-            Assert.Same(Get<object>(properties, "Configuration"), version);
+                properties, @"Versioned\Configuration", "Configuration", 1, new NodeMigrateInfo(3, "Migrate3"));
+            Assert.Same(Get<object>(properties, @"Versioned\Configuration"), version);
             Assert.Equal(new[] { "Kept", "Channel 1", "Channel 2", "Channel 3" }, Names(version));
             Assert.Equal(3, version.Version);
             Assert.Equal("Migrate3", version.MigrateId);
