@@ -128,15 +128,11 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin.Tests
         [Fact]
         public void MemoryMapHoldsThePackedValues()
         {
+            Func<RapidProMemoryBlock[], string[]> show = blocks => blocks.Select(b => b.Slot + "/" + b.Region + "/" + b.Start + ":" + Convert.ToHexString(b.Content)).ToArray();
             RapidProMemoryBlock[] map = this.manager.GenerateMemoryMap("Configuration", ParameterAccessibility.ReadWritable, 1);
-            Assert.Equal(new[] { "1/0/0:8813", "1/0/2:E803", "1/1/16:01", "1/1/17:01", "1/2/0:01" },
-                map.Select(b => b.Slot + "/" + b.Region + "/" + b.Start + ":" + Convert.ToHexString(b.Content)));
-            Assert.Equal(new[] { "1/0/2:E803", "1/2/0:01" }, this.manager.GenerateMemoryMap("Configuration", ParameterAccessibility.Readable, 1)
-                .Select(b => b.Slot + "/" + b.Region + "/" + b.Start + ":" + Convert.ToHexString(b.Content)));
-
-            RapidProMemoryBlock[] merged = new RapidProMemoryOptimizer(map).GetOptimizedMemory();
-            Assert.Equal(new[] { "1/0/0:8813E803", "1/1/16:0101", "1/2/0:01" },
-                merged.Select(b => b.Slot + "/" + b.Region + "/" + b.Start + ":" + Convert.ToHexString(b.Content)));
+            Assert.Equal(new[] { "1/0/0:8813", "1/0/2:E803", "1/1/16:01", "1/1/17:01", "1/2/0:01" }, show(map));
+            Assert.Equal(new[] { "1/0/2:E803", "1/2/0:01" }, show(this.manager.GenerateMemoryMap("Configuration", ParameterAccessibility.Readable, 1)));
+            Assert.Equal(new[] { "1/0/0:8813E803", "1/1/16:0101", "1/2/0:01" }, show(new RapidProMemoryOptimizer(map).GetOptimizedMemory()));
         }
 
         [Fact]
@@ -152,19 +148,14 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin.Tests
             ModulePort unlisted = new ModulePort(PortType.Channel, SignalDirection.Input, 0, 5);
             foreach (ModulePort port in new[] { added, kept, removed, digital, unlisted })
             {
-                port.Properties.Add(Node(@"Configuration\GlobalConfiguration"));
+                port.Properties.Add(port == added ? Node(@"Configuration\GlobalConfiguration")
+                    : Node(@"Configuration\GlobalConfiguration", new ConsistentValue("Inverted", "", true)));
             }
             channel.ModulePorts.Add(added);
             module.ModulePorts.Add(kept);
             module.ModulePorts.Add(removed);
             module.ModulePorts.Add(digital);
             module.ModulePorts.Add(unlisted);
-            IConsistentNode keptNode = Get<IConsistentNode>(kept.Properties, @"Configuration\GlobalConfiguration");
-            keptNode.Add(new ConsistentValue("Inverted", "", true));
-            Get<IConsistentNode>(removed.Properties, @"Configuration\GlobalConfiguration").Add(new ConsistentValue("Inverted", "", true));
-            Get<IConsistentNode>(digital.Properties, @"Configuration\GlobalConfiguration").Add(new ConsistentValue("Inverted", "", true));
-            Get<IConsistentNode>(unlisted.Properties, @"Configuration\GlobalConfiguration").Add(new ConsistentValue("Inverted", "", true));
-
             this.manager.UpdateInversionAccess(module, 1);
             Assert.Equal(false, Get<IConsistentValue>(added.Properties, @"Configuration\GlobalConfiguration\Inverted").Value);
             Assert.Equal(true, Get<IConsistentValue>(kept.Properties, @"Configuration\GlobalConfiguration\Inverted").Value);
