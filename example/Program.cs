@@ -37,13 +37,16 @@ namespace PluginExample
 
             ModulePort port = new ModulePort(PortType.Channel, SignalDirection.Input, 0, 1);
             port.Properties.Add(new ConsistentVersionNode("Configuration"));
-            port.Properties.TryGetNode("Configuration", out IConsistentNode portConfig);
+            IConsistentNode portConfig;
+            port.Properties.TryGetNode("Configuration", out portConfig);
             portConfig.Add(new ConsistentNode("GlobalConfiguration"));
             channel.ModulePorts.Add(port);
             channel.ConfigData.Add(new ConsistentVersionNode("Configuration"));
-            channel.ConfigData.TryGetNode("Configuration", out IConsistentNode channelConfig);
+            IConsistentNode channelConfig;
+            channel.ConfigData.TryGetNode("Configuration", out channelConfig);
             channelConfig.Add(new ConsistentNode("GlobalConfiguration"));
-            channelConfig.TryGetNode("GlobalConfiguration", out IConsistentNode global);
+            IConsistentNode global;
+            channelConfig.TryGetNode("GlobalConfiguration", out global);
             global.Add(new ConsistentValue("Name", "", "unnamed"));
 
             manager.UpdateInversionAccess(module, 1);

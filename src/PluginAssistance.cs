@@ -38,20 +38,48 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                     // The value type tells which pack modifier to call.
                     switch (((ICoreParameterInformation)alloc).ValueType)
                     {
-                        case ConsistentCoreValueType.CoreValueInt32ToByte: content = Pack<int, byte>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueInt32ToByteArray: content = Pack<int, byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueInt32ArrayToByteArray: content = Pack<int[], byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueDoubleToByte: content = Pack<double, byte>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueDoubleToByteArray: content = Pack<double, byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueDoubleArrayToByteArray: content = Pack<double[], byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueStringToByte: content = Pack<string, byte>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueStringToByteArray: content = Pack<string, byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueStringArrayToByteArray: content = Pack<string[], byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueUInt64ToByte: content = Pack<ulong, byte>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueUInt64ToByteArray: content = Pack<ulong, byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueUInt64ArrayToByteArray: content = Pack<ulong[], byte[]>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueBoolToByte: content = Pack<bool, byte>(alloc); break;
-                        case ConsistentCoreValueType.CoreValueBoolArrayToByteArray: content = Pack<bool[], byte[]>(alloc); break;
+                        case ConsistentCoreValueType.CoreValueInt32ToByte:
+                            content = PluginAssistance.Pack<int, byte>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueInt32ToByteArray:
+                            content = PluginAssistance.Pack<int, byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueInt32ArrayToByteArray:
+                            content = PluginAssistance.Pack<int[], byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueDoubleToByte:
+                            content = PluginAssistance.Pack<double, byte>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueDoubleToByteArray:
+                            content = PluginAssistance.Pack<double, byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueDoubleArrayToByteArray:
+                            content = PluginAssistance.Pack<double[], byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueStringToByte:
+                            content = PluginAssistance.Pack<string, byte>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueStringToByteArray:
+                            content = PluginAssistance.Pack<string, byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueStringArrayToByteArray:
+                            content = PluginAssistance.Pack<string[], byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueUInt64ToByte:
+                            content = PluginAssistance.Pack<ulong, byte>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueUInt64ToByteArray:
+                            content = PluginAssistance.Pack<ulong, byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueUInt64ArrayToByteArray:
+                            content = PluginAssistance.Pack<ulong[], byte[]>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueBoolToByte:
+                            content = PluginAssistance.Pack<bool, byte>(alloc);
+                            break;
+                        case ConsistentCoreValueType.CoreValueBoolArrayToByteArray:
+                            content = PluginAssistance.Pack<bool[], byte[]>(alloc);
+                            break;
                     }
                     if (content != null)
                     {
@@ -65,15 +93,21 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 return new RapidProMemoryOptimizer(blocks.ToArray()).GetOptimizedMemory();
             }
             return blocks.ToArray();
+        }
 
-            // Packs the value of the allocation into the bytes of its hardware type.
-            static byte[] Pack<UserType, HardwareType>(ICoreMemoryAllocation alloc)
-            {
-                HardwareType output = default(HardwareType);
-                ((IConsistentCoreValue<UserType, HardwareType>)alloc).PackModifier((UserType)alloc.Value, ref output, alloc);
-                object bytes = output;
-                return bytes is byte ? new byte[] { (byte)bytes } : (byte[])bytes;
-            }
+        /// <summary>
+        /// Packs the value of a memory allocation into the bytes of its hardware type.
+        /// </summary>
+        /// <typeparam name="UserType">The type of the value.</typeparam>
+        /// <typeparam name="HardwareType">The hardware type, a byte or a byte array.</typeparam>
+        /// <param name="alloc">The memory allocation.</param>
+        /// <returns>The packed bytes.</returns>
+        private static byte[] Pack<UserType, HardwareType>(ICoreMemoryAllocation alloc)
+        {
+            HardwareType output = default(HardwareType);
+            ((IConsistentCoreValue<UserType, HardwareType>)alloc).PackModifier((UserType)alloc.Value, ref output, alloc);
+            object bytes = output;
+            return bytes is byte ? new byte[] { (byte)bytes } : (byte[])bytes;
         }
     }
 }
