@@ -26,7 +26,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         {
             if (node != null)
             {
-                // The instance stays alive only through the handler subscribed on the new value.
+                // The instance stays alive only through the handler subscribed on the button's value.
                 new ActionButton(node, buttonName, OnButtonAction);
                 return node;
             }
@@ -61,9 +61,14 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <param name="OnButtonAction">The <see cref="System.Windows.Forms.Button.Click" /> event handler, which is invoked when the button is clicked.</param>
         private ActionButton(IConsistentNode node, string buttonName, EventHandler<ActionEventArgs> OnButtonAction)
         {
-            // A new value named after the button is created. It is added only if the node does not
-            // already contain it, and the handler is attached either way.
+            // The handler is attached to the value named after the button: the node's own value if
+            // it already holds one, else a new value, which is then added.
             IConsistentValue value = new ConsistentValue(buttonName, "", true, false, false, null);
+            IConsistentValue existing;
+            if (node.TryGetValue(buttonName, out existing))
+            {
+                value = existing;
+            }
             value.ActionEvent += new EventHandler<ActionEventArgs>(OnButtonAction);
             if (!node.Contains(value))
             {
@@ -82,7 +87,13 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         {
             // The arguments are built once and reused for every button press.
             eventArguments = new HWSystemEnableDataModelEvents(HWSystemDataModelEventType, requiredProcessorState);
+            // As above, the node's own value named after the button takes the handler.
             IConsistentValue value = new ConsistentValue(buttonName, "", true, false, false, null);
+            IConsistentValue existing;
+            if (node.TryGetValue(buttonName, out existing))
+            {
+                value = existing;
+            }
             value.ActionEvent += new EventHandler<ActionEventArgs>(HandleButtonAction);
             if (!node.Contains(value))
             {

@@ -15,6 +15,10 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// memory is replaced.
         /// </summary>
         private bool complete;
+        /// <summary>
+        /// Guards the memory and the flag. It is never replaced, unlike originalMemory.
+        /// </summary>
+        private readonly object lockMemory = new object();
         private RapidProMemoryBlock[] originalMemory;
         private RapidProMemoryBlock[] optimizedMemory;
 
@@ -35,13 +39,14 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         {
             if (originalMemory == null)
             {
+                originalMemory = memory;
                 return;
             }
 
-            lock (originalMemory)
+            lock (lockMemory)
             {
-                originalMemory = memory;
                 complete = false;
+                originalMemory = memory;
             }
         }
 
@@ -64,7 +69,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
             // Later calls return the cached result without locking.
             if (!complete && originalMemory != null)
             {
-                lock (originalMemory)
+                lock (lockMemory)
                 {
                     if (!complete)
                     {

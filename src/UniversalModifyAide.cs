@@ -162,9 +162,10 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <param name="actualValue">The actual data object.</param>
         public static void PackAndScale16Bit(double input, ref byte[] output, double scalingFactor, IConsistentValue actualValue)
         {
-            // The product is truncated to 16 bits. Example: 2.5 with factor 100 gives 250.
+            // The product is rounded to the nearest count, so 0.29 with factor 100 gives 29 and
+            // not 28, and cast to 16 bits. Example: 2.5 with factor 100 gives 250.
             // BitConverter writes the bytes in the platform's byte order.
-            ushort convertedValue = (ushort)(input * scalingFactor);
+            ushort convertedValue = (ushort)Math.Round(input * scalingFactor);
             output = new byte[2];
             output = BitConverter.GetBytes(convertedValue);
         }

@@ -90,6 +90,14 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin.Tests
             WorkingValue working = new WorkingValue((ConsistentValue)button, new WorkingRoot());
             working.Value = true;
             Assert.Same(working, sender);
+
+            // A button value that the node already holds takes the handler.
+            ConsistentValue held = new ConsistentValue("Held", "", false);
+            node.Add(held);
+            ActionButton.Insert(node, "Held", (s, e) => sender = s);
+            working = new WorkingValue(held, new WorkingRoot());
+            working.Value = true;
+            Assert.Same(working, sender);
         }
 
         [Fact]
@@ -110,6 +118,13 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin.Tests
             Assert.Equal("StartEvent", fired.Single().EventType);
             Assert.Equal(ProcessorState.Unknown, fired.Single().RequiredState);
             Assert.Equal(false, working.Value);
+
+            // A button value that the node already holds fires the custom action too.
+            ConsistentValue held = new ConsistentValue("Held", "", false);
+            node.Add(held);
+            ActionButton.Insert(node, "Held", "HeldEvent", ProcessorState.Unknown);
+            new WorkingValue(held, root).Value = true;
+            Assert.Equal("HeldEvent", fired.Last().EventType);
         }
 
         [Fact]
