@@ -70,17 +70,17 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 return;
             }
 
-            int b001 = input[0] & 15;
-            int b101 = (input[0] & 240) >> 4;
-            int b102 = input[1] & 15;
-            int b201 = (input[1] & 240) >> 4;
+            int exponentCode = input[0] & 15;
+            int digit1 = (input[0] & 240) >> 4;
+            int digit10 = input[1] & 15;
+            int digit100 = (input[1] & 240) >> 4;
 
-            output = b101;
-            output += b102 * 10;
-            output += b201 * 100;
+            output = digit1;
+            output += digit10 * 10;
+            output += digit100 * 100;
 
             // Example: bytes 0x06 and 0x47 give 470*10^(6-5)=4700.
-            output *= Math.Pow(10.0, b001 - exponentOffset);
+            output *= Math.Pow(10.0, exponentCode - exponentOffset);
         }
 
         /// <summary>
@@ -140,17 +140,17 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
                 return;
             }
 
-            int b001 = input[0] & 15;
-            int b101 = (input[0] & 240) >> 4;
-            int b102 = input[1] & 15;
-            int b201 = (input[1] & 240) >> 4;
+            int exponentCode = input[0] & 15;
+            int digit1 = (input[0] & 240) >> 4;
+            int digit10 = input[1] & 15;
+            int digit100 = (input[1] & 240) >> 4;
 
-            output = b101;
-            output += b102 * 10;
-            output += b201 * 100;
+            output = digit1;
+            output += digit10 * 10;
+            output += digit100 * 100;
 
             // Example: bytes 0x08 and 0x10 give 100*10^(8-17)=1e-7.
-            output *= Math.Pow(10.0, b001 - exponentOffset);
+            output *= Math.Pow(10.0, exponentCode - exponentOffset);
         }
 
         /// <summary>
