@@ -91,19 +91,19 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         /// <returns>The optimized memory for thge given configuration.</returns>
         private static RapidProMemoryBlock[] OptimizeMemory(RapidProMemoryBlock[] memory)
         {
-            int lastMemoryBlockVisibility;
-            int currentMemoryBlockVisibility;
+            int lastMemoryBlockCount;
+            int currentMemoryBlockCount;
 
             // A single pass can leave merges undone. Blocks at 0 (4 bytes), 8 (4 bytes) and 4 (4
             // bytes) first give [0..8) and [8..12), and a second pass joins them into [0..12).
             // Passes repeat until the block count stops shrinking.
             do
             {
-                lastMemoryBlockVisibility = memory.Length;
+                lastMemoryBlockCount = memory.Length;
                 memory = OptimizingStep(memory);
-                currentMemoryBlockVisibility = memory.Length;
+                currentMemoryBlockCount = memory.Length;
             }
-            while (lastMemoryBlockVisibility > currentMemoryBlockVisibility);
+            while (lastMemoryBlockCount > currentMemoryBlockCount);
 
             return memory;
         }
@@ -191,7 +191,7 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
             // start. Overlapping or gapped blocks are never merged.
             if (a.Location.Region == b.Location.Region && 
                 a.Location.Slot == b.Location.Slot &&
-                ((UInt32)a.Location.Start + a.Content.Length) == b.Location.Start)
+                (a.Location.Start + a.Content.Length) == b.Location.Start)
             {
                 return true;
             }
@@ -200,44 +200,44 @@ namespace torneTec.HostCoreServer.HWSystem.Plugin
         }
 
         /// <summary>
-        /// Appends the content of the <i>neigtborBlock</i> ahead of <i>linkBlock's</i> content.
+        /// Appends the content of the <i>neighborBlock</i> ahead of <i>linkBlock's</i> content.
         /// </summary>
         /// <param name="linkBlock">The block whose content should be appended.</param>
-        /// <param name="neighborBlock">The neigtbor block whose content will appear ahead.</param>
+        /// <param name="neighborBlock">The neighbor block whose content will appear ahead.</param>
         private static void AppendContentAhead(ref RapidProMemoryBlock linkBlock, RapidProMemoryBlock neighborBlock)
         {
             byte[] contentB = neighborBlock.Content;
             byte[] contentA = linkBlock.Content;
             // A new array is built, so the content array that linkBlock held before is not
             // modified.
-            byte[] linkContext = new byte[contentB.Length + contentA.Length];
+            byte[] linkContent = new byte[contentB.Length + contentA.Length];
 
-            Array.Copy(contentB, linkContext, contentB.Length);
-            Array.Copy(contentA, 0, linkContext, contentB.Length, contentA.Length);
+            Array.Copy(contentB, linkContent, contentB.Length);
+            Array.Copy(contentA, 0, linkContent, contentB.Length, contentA.Length);
 
-            linkBlock.Content = linkContext;
+            linkBlock.Content = linkContent;
             // The merged block now starts where the neighbour started, keeping its own slot and
             // region.
             linkBlock.Location = new RapidProMemoryBlockLocation(linkBlock.Location.Slot, linkBlock.Location.Region, neighborBlock.Location.Start);
         }
 
         /// <summary>
-        /// Appends the content of the <i>neigtborBlock</i> to the rear of <i>linkBlock's</i> content.
+        /// Appends the content of the <i>neighborBlock</i> to the rear of <i>linkBlock's</i> content.
         /// </summary>
         /// <param name="linkBlock">The block whose content should be appended.</param>
-        /// <param name="neighborBlock">The neigtbor block whose content will follow rearwards.</param>
+        /// <param name="neighborBlock">The neighbor block whose content will follow rearwards.</param>
         private static void AppendContentRear(ref RapidProMemoryBlock linkBlock, RapidProMemoryBlock neighborBlock)
         {
             byte[] contentA = linkBlock.Content;
             byte[] contentB = neighborBlock.Content;
             // The start address stays the same, because the neighbour's bytes follow the existing
             // content.
-            byte[] linkContext = new byte[contentA.Length + contentB.Length];
+            byte[] linkContent = new byte[contentA.Length + contentB.Length];
 
-            Array.Copy(contentA, linkContext, contentA.Length);
-            Array.Copy(contentB, 0, linkContext, contentA.Length, contentB.Length);
+            Array.Copy(contentA, linkContent, contentA.Length);
+            Array.Copy(contentB, 0, linkContent, contentA.Length, contentB.Length);
 
-            linkBlock.Content = linkContext;
+            linkBlock.Content = linkContent;
         }
     }
 }
